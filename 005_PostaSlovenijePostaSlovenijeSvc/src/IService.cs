@@ -1,0 +1,44 @@
+namespace PostaSlovenije.PostaSlovenijeSvc {
+    using System;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://eracun.posta.si/v1/EracunImport", ConfigurationName="PostaSlovenijeSvc.IService")]
+    public interface IService {
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://eracun.posta.si/v1/EracunImport/IService/PosljiNaUJP", ReplyAction="http://eracun.posta.si/v1/EracunImport/IService/PosljiNaUJPResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(PostaSlovenije.PostaSlovenijeSvc.ErrorHandler), Action="http://eracun.posta.si/v1/EracunImport/IService/PosljiNaUJPErrorHandlerFault", Name="ErrorHandler", Namespace="http://eracun.posta.si/v1/ErrorHandler")]
+        string PosljiNaUJP(PostaSlovenije.PostaSlovenijeSvc.ERacunObj eracunObj);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://eracun.posta.si/v1/EracunImport/IService/PosljiNaUJP", ReplyAction="http://eracun.posta.si/v1/EracunImport/IService/PosljiNaUJPResponse")]
+        System.Threading.Tasks.Task<string> PosljiNaUJPAsync(PostaSlovenije.PostaSlovenijeSvc.ERacunObj eracunObj);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusUJP", ReplyAction="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusUJPResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(PostaSlovenije.PostaSlovenijeSvc.ErrorHandler), Action="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusUJPErrorHandlerFault", Name="ErrorHandler", Namespace="http://eracun.posta.si/v1/ErrorHandler")]
+        PostaSlovenije.PostaSlovenijeSvc.StatusUjp VrniStatusUJP(string eracunGuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusUJP", ReplyAction="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusUJPResponse")]
+        System.Threading.Tasks.Task<PostaSlovenije.PostaSlovenijeSvc.StatusUjp> VrniStatusUJPAsync(string eracunGuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://eracun.posta.si/v1/EracunImport/IService/PosljiNaEmail", ReplyAction="http://eracun.posta.si/v1/EracunImport/IService/PosljiNaEmailResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(PostaSlovenije.PostaSlovenijeSvc.ErrorHandler), Action="http://eracun.posta.si/v1/EracunImport/IService/PosljiNaEmailErrorHandlerFault", Name="ErrorHandler", Namespace="http://eracun.posta.si/v1/ErrorHandler")]
+        string PosljiNaEmail(PostaSlovenije.PostaSlovenijeSvc.ERacunObj eracunObj, PostaSlovenije.PostaSlovenijeSvc.EmailNastavitve emailNastavitveObj);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://eracun.posta.si/v1/EracunImport/IService/PosljiNaEmail", ReplyAction="http://eracun.posta.si/v1/EracunImport/IService/PosljiNaEmailResponse")]
+        System.Threading.Tasks.Task<string> PosljiNaEmailAsync(PostaSlovenije.PostaSlovenijeSvc.ERacunObj eracunObj, PostaSlovenije.PostaSlovenijeSvc.EmailNastavitve emailNastavitveObj);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusEmail", ReplyAction="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusEmailResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(PostaSlovenije.PostaSlovenijeSvc.ErrorHandler), Action="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusEmailErrorHandlerFault", Name="ErrorHandler", Namespace="http://eracun.posta.si/v1/ErrorHandler")]
+        PostaSlovenije.PostaSlovenijeSvc.StatusEmail VrniStatusEmail(string eracunGuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusEmail", ReplyAction="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusEmailResponse")]
+        System.Threading.Tasks.Task<PostaSlovenije.PostaSlovenijeSvc.StatusEmail> VrniStatusEmailAsync(string eracunGuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusArhiviranja", ReplyAction="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusArhiviranjaResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(PostaSlovenije.PostaSlovenijeSvc.ErrorHandler), Action="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusArhiviranjaErrorHandlerFault", Name="ErrorHandler", Namespace="http://eracun.posta.si/v1/ErrorHandler")]
+        PostaSlovenije.PostaSlovenijeSvc.StatusArhiviranja VrniStatusArhiviranja(string eracunGuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusArhiviranja", ReplyAction="http://eracun.posta.si/v1/EracunImport/IService/VrniStatusArhiviranjaResponse")]
+        System.Threading.Tasks.Task<PostaSlovenije.PostaSlovenijeSvc.StatusArhiviranja> VrniStatusArhiviranjaAsync(string eracunGuid);
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Xml;
+using System.Security.Cryptography.X509Certificates;
+
+using System.IO;
+
+namespace BlagajneSample
+{
+    class ZOI
+    {
+        /// <summary>
+        /// Joins args[0] to args[5] in order with no separator, so args needs at least six entries
+        /// and any extra are ignored. Any failure inside the try returns the exception message in
+        /// place of the hash.
+        /// </summary>
+        public static string Izracunaj(string[] args, X509Certificate2 certifikat)
+        {
+
+            string _args0 = args[0];
+            string _args1 = args[1];
+            _args0 += _args1;
+            string _args2 = args[2];
+            _args0 += _args2;
+            string _args3 = args[3];
+            _args0 += _args3;
+            string _args4 = args[4];
+            _args0 += _args4;
+            string _args5 = args[5];
+            _args0 += _args5;
+
+            try
+            {
+                // ASCII turns every non-ASCII character into '?' before signing, so such input
+                // yields the same bytes as its '?' form.
+                byte[] sourceBytes = Encoding.ASCII.GetBytes(_args0);
+
+                RSACryptoServiceProvider rsaCSP = (RSACryptoServiceProvider)certifikat.PrivateKey;
+                // Opens a second provider over the same key container as the certificate's key.
+                // KeyNumber maps Exchange to 1 and any other value to 2.
+                RSACryptoServiceProvider thePrivateKey = new RSACryptoServiceProvider(new CspParameters
+                {
+                    KeyContainerName = rsaCSP.CspKeyContainerInfo.KeyContainerName,
+                    KeyNumber = rsaCSP.CspKeyContainerInfo.KeyNumber == KeyNumber.Exchange ? 1 : 2
+                });
+                byte[] signature = thePrivateKey.SignData(sourceBytes, CryptoConfig.MapNameToOID("SHA256"));
+                // The result is the MD5 of the SHA-256 RSA signature bytes, not of the input text.
+                string signedString = GetMd5Hash(System.Security.Cryptography.MD5.Create(), signature);
+
+                return signedString;
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+
+                return ex.Message;
+            }
+        }
+
+        private static string GetMd5Hash(MD5 md5Hash, byte[] input)
+        {
+            //Compute the hash of the input bytes
+            byte[] data = md5Hash.ComputeHash(input);
+
+            //Create a new Stringbuilder to collect the bytes
+            //and create a string
+            StringBuilder sBuilder = new StringBuilder();
+
+            //Loop through each byte of the hashed data 
+            //and format each one as a hexadecimal string
+            for (int i = 0; i < data.Length; i++)
+            {
+                // "x2" gives two lowercase, zero-padded hex digits per byte, e.g. 10 -> "0a", so
+                // 16 MD5 bytes give 32 characters.
+                sBuilder.Append(data[i].ToString("x2"));
+            }
+
+            //Return the hexadecimal string
+            return sBuilder.ToString();
+        }
+    }
+}
