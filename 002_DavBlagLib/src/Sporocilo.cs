@@ -1,5 +1,4 @@
 using System.Security.Cryptography.X509Certificates;
-using SI.Certlib.Util;
 using DavBlagLib;
 
 namespace DavBlagLib

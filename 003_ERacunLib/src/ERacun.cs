@@ -72,6 +72,7 @@ public class ERacun
     /// </summary>
     internal static ServiceClient CreateWSInstancePS(bool test)
     {
+        System.Net.ServicePointManager.SecurityProtocol = _usetls10 ? System.Net.SecurityProtocolType.Tls : System.Net.SecurityProtocolType.Tls12;
         WSHttpBinding binding = new WSHttpBinding();
         binding.Security.Mode = SecurityMode.TransportWithMessageCredential;
         binding.Security.Message.ClientCredentialType = MessageCredentialType.Certificate;

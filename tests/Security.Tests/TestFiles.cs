@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
+using Xunit;
+
+// The jobs keep their settings in process-wide statics, so the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Security.Tests
+{
+    /// <summary>The files that stubs/certs.sh writes; its certificate is in the CurrentUser My store.</summary>
+    static class TestFiles
+    {
+        public static readonly string Root = FindRoot();
+        public static readonly string Out = Path.Combine(Root, "stubs", "out");
+        public static readonly string P12 = Path.Combine(Out, "test.p12");
+        public const string Password = "test1234";
+        public const string TaxNumber = "12345678";
+
+        public static X509Certificate2 Certificate()
+        {
+            return new X509Certificate2(P12, Password, X509KeyStorageFlags.Exportable);
+        }
+
+        static string FindRoot()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Security.sln")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+    }
+}
