@@ -42,8 +42,9 @@ namespace DavBlagLib
                 // (Signature).
                 cspParams.KeyNumber = (privateKeyProvider.CspKeyContainerInfo.KeyNumber == KeyNumber.Exchange) ?
                                             1 : 2;
-                // Create a new instance of RSACryptoServiceProvider using the CspParameters.
-                var rsa = new RSACryptoServiceProvider(cspParams);
+                // Create a new instance of RSACryptoServiceProvider using the CspParameters; a key
+                // with no named container (as on Mono) is used through the certificate's provider.
+                var rsa = string.IsNullOrEmpty(cspParams.KeyContainerName) ? privateKeyProvider : new RSACryptoServiceProvider(cspParams);
 
                 //Sign the new ZOI_bytes segment
                 byte[] signed_data = rsa.SignData(ZOI_bytes, CryptoConfig.MapNameToOID("SHA256"));

@@ -16,7 +16,7 @@ namespace SignTest
             bool ERRunStatusTest = false; // Preverjanje statusa eRačuna (korak 3)
             bool DeliveryNoteTest = true; // Pošiljanje otkupnega lista/potrdila o prejemu
             bool DeliveryServiceNoteTest = false; // Pošiljanje potrdila o prejemu storitev/del
-            string password = "CERTIFICATE_PASSWORD";
+            string taxNumber = "12345678"; // davčna številka v certifikatu
             string esled = "ESLED_ID";
 
             // Test mode has to be switched on for both ERacun and TaxRegister before any send, so
@@ -30,9 +30,8 @@ namespace SignTest
                 string pkcsFilePath = "C:\\Users\\testuser\\Google Drive\\Temp\\certificate.p12";
                 string pkcsPassword = "PKCS_PASSWORD";
                 string pkcsBase64 = null;
-                // pkcsBase64 is passed by ref starting as null, and AddCertificate may leave it
-                // null, so the next line swaps null for an empty string.
-                Certificates.AddCertificate(pkcsFilePath, pkcsPassword, ref pkcsBase64);
+                // pkcsBase64 is an out parameter; the next line swaps a null for an empty string.
+                Certificates.AddCertificate(pkcsFilePath, pkcsPassword, out pkcsBase64);
                 pkcsBase64 = ((pkcsBase64 == null) ? "" : pkcsBase64);
             }
 
@@ -43,7 +42,7 @@ namespace SignTest
                 String testXML = simpleReader.ReadToEnd();
                 simpleReader.Close();
 
-                ERacun.SignERacun(testXML, ref response, esled);
+                ERacun.SignERacun(testXML, out response, esled);
                 // The signed response is written to the same path that is later handed to the zip
                 // upload, so this write has to happen before PostaSlovenijePosljiZipUJP.
                 File.WriteAllText("XML\\\\eRacun\\\\2014-01-00140.eracun.xml", response);
@@ -52,7 +51,7 @@ namespace SignTest
 
                 // The second argument is one comma-separated list of file paths, the signed XML
                 // and its PDF, and both files must exist.
-                ERacun.PostaSlovenijePosljiZipUJP(response, "XML\\\\eRacun\\\\2014-01-00140.eracun.xml,XML\\\\eRacun\\\\2014-01-00140.pdf", "2014-01-00140", ref kodaERacuna1, esled, ref sifraERacuna1);
+                ERacun.PostaSlovenijePosljiZipUJP(response, "XML\\\\eRacun\\\\2014-01-00140.eracun.xml,XML\\\\eRacun\\\\2014-01-00140.pdf", "2014-01-00140", out kodaERacuna1, esled, out sifraERacuna1);
                 kodaERacuna1 = kodaERacuna1.Trim();
             }
 
@@ -76,7 +75,7 @@ namespace SignTest
                 TaxRegister.UseTls10(false);
                 
                 string data, returnCode, returnInfo;
-                TaxRegister.DavBlagSend(testXML, password, "", out data, out returnCode, out returnInfo);
+                TaxRegister.DavBlagSend(testXML, taxNumber, "", out data, out returnCode, out returnInfo);
             }
 
             // Testiranje potrdila o prejemu storitev/del
@@ -88,7 +87,7 @@ namespace SignTest
 
                 // DavBlagSendPlace returns no return code, only data and returnInfo.
                 string data, returnInfo;
-                TaxRegister.DavBlagSendPlace(testXML, password, "", out data, out returnInfo);
+                TaxRegister.DavBlagSendPlace(testXML, taxNumber, "", out data, out returnInfo);
             }
         }
     }

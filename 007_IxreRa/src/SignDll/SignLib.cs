@@ -7,8 +7,8 @@ using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
-using IxreRa.PsERacunImport;
-using BlagajneSample;
+using ERacunLib.PsERacunImport;
+using DavBlagLib;
 
 namespace SignDll
 {
