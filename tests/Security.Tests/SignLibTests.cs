@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Xml;
+using System.Windows.Forms;
+using System.Xml;
+using SignDll;
+using Xunit;
+
+namespace Security.Tests
+{
+    [Collection("FursStub")]
+    public class SignLibTests
+    {
+        readonly FursStubFixture furs;
+        readonly string export = Path.Combine(TestFiles.Out, "export") + Path.DirectorySeparatorChar;
+        readonly string serial = TestFiles.Certificate().SerialNumber;
+
+        public SignLibTests(FursStubFixture furs)
+        {
+            this.furs = furs;
+            furs.Mark();
+            Directory.CreateDirectory(export);
+            SignLib.TestMode(true);
+            AnsweringMessageBoxes(() => SignLib.SetExportDir(export));
+        }
+
+        /// <summary>Runs the call with a timer on this thread that closes each message box it shows.</summary>
+        static void AnsweringMessageBoxes(Action call)
+        {
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        box.Close();
+                };
+                timer.Start();
+                call();
+            }
+        }
+
+        [Fact]
+        public void SignERacunAddsSignDllsXadesSignature()
+        {
+            var cert = TestFiles.Certificate();
+            string signed;
+            SignLib.SignERacun("<Racun Id=\"data\"><Znesek>122.00</Znesek></Racun>", out signed, serial.ToLower());
+
+            var doc = new XmlDocument { PreserveWhitespace = true };
+            doc.LoadXml(signed);
+            var ns = new XmlNamespaceManager(doc.NameTable);
+            ns.AddNamespace("ds", SignedXml.XmlDsigNamespaceUrl);
+            ns.AddNamespace("xds", "http://uri.etsi.org/01903/v1.1.1#");
+            var signedXml = new SignedXml(doc);
+            signedXml.LoadXml((XmlElement)doc.SelectSingleNode("/Racun/ds:Signature", ns));
+            Assert.True(signedXml.CheckSignature());
+            Assert.Equal(Convert.ToBase64String(SHA1.Create().ComputeHash(cert.RawData)), doc.SelectSingleNode("//xds:CertDigest/xds:DigestValue", ns).InnerText);
+
+            SignLib.SignERacun("<Racun/>", out signed, "ffff");
+            Assert.Equal("", signed);
+        }
+
+        [Fact]
+        public void DavBlagSendReturnsZoiAndEorAndSavesTheAnswer()
+        {
+            string zoi = null, eor = null;
+            AnsweringMessageBoxes(() => SignLib.DavBlagSend(TaxRegisterTests.Invoice, serial, "", out zoi, out eor));
+
+            Assert.Equal(TaxRegisterTests.ExpectedZoi(), zoi);
+            furs.WaitForLog("zoi " + zoi, "eor " + eor);
+            var answer = new XmlDocument();
+            answer.Load(export + "DavBlagResult-DocID.xml");
+            Assert.Equal(eor, answer.GetElementsByTagName("UniqueInvoiceID", "http://www.fu.gov.si/")[0].InnerText);
+
+            string foreign = TaxRegisterTests.Invoice.Replace("<fu:TaxNumber>12345678</fu:TaxNumber>", "<fu:TaxNumber>87654321</fu:TaxNumber>");
+            AnsweringMessageBoxes(() => SignLib.DavBlagSend(foreign, serial, "data", out zoi, out eor));
+            Assert.Equal("", zoi);
+            Assert.NotEqual("", eor);
+            Assert.False(Guid.TryParse(eor, out _));
+            furs.WaitForLog("tax 87654321", "error S005");
+        }
+
+        [Fact]
+        public void DavBlagSendPlaceSavesTheAnswer()
+        {
+            string premise = File.ReadAllText(Path.Combine(TestFiles.Root, "006_SignTest", "XML", "DavBlag", "PROSTOR 1.xml"));
+            string premiseid;
+            File.Delete(export + "DavBlagResult-Place.xml");
+            SignLib.DavBlagSendPlace(premise, serial, "", out premiseid);
+
+            Assert.Contains("<fu:BusinessPremiseResponse", File.ReadAllText(export + "DavBlagResult-Place.xml"));
+            furs.WaitForLog("premise PROSTOR1 accepted");
+        }
+
+        [Fact]
+        public void PickerAndPostaSlovenijeFailuresComeBackInBand()
+        {
+            string selected, guid;
+            SignLib.SelectCert(out selected);
+            Assert.Equal("", selected);
+
+            SignLib.PostaSlovenijePosljiUJP("<Racun/>", "2014-01-00140", out guid, serial);
+            Assert.NotEqual("", guid);
+            Assert.False(Guid.TryParse(guid, out _));
+        }
+    }
+}
