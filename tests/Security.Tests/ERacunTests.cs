@@ -20,14 +20,8 @@ namespace Security.Tests
             string signed;
             ERacun.SignERacun(Invoice, out signed, cert.SerialNumber);
 
-            var doc = new XmlDocument { PreserveWhitespace = true };
-            doc.LoadXml(signed);
-            var ns = new XmlNamespaceManager(doc.NameTable);
-            ns.AddNamespace("ds", SignedXml.XmlDsigNamespaceUrl);
-            ns.AddNamespace("xds", "http://uri.etsi.org/01903/v1.1.1#");
-            var signedXml = new SignedXml(doc);
-            signedXml.LoadXml((XmlElement)doc.DocumentElement.SelectSingleNode("ds:Signature", ns));
-            Assert.True(signedXml.CheckSignature());
+            XmlDocument doc;
+            XmlNamespaceManager ns = TestFiles.CheckEnvelopedSignature(signed, out doc);
 
             var certNode = doc.SelectSingleNode("//xds:QualifyingProperties//xds:Cert", ns);
             Assert.Equal(Convert.ToBase64String(SHA1.Create().ComputeHash(cert.RawData)), certNode.SelectSingleNode("xds:CertDigest/xds:DigestValue", ns).InnerText);

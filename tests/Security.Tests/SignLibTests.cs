@@ -48,14 +48,8 @@ namespace Security.Tests
             string signed;
             SignLib.SignERacun("<Racun Id=\"data\"><Znesek>122.00</Znesek></Racun>", out signed, serial.ToLower());
 
-            var doc = new XmlDocument { PreserveWhitespace = true };
-            doc.LoadXml(signed);
-            var ns = new XmlNamespaceManager(doc.NameTable);
-            ns.AddNamespace("ds", SignedXml.XmlDsigNamespaceUrl);
-            ns.AddNamespace("xds", "http://uri.etsi.org/01903/v1.1.1#");
-            var signedXml = new SignedXml(doc);
-            signedXml.LoadXml((XmlElement)doc.SelectSingleNode("/Racun/ds:Signature", ns));
-            Assert.True(signedXml.CheckSignature());
+            XmlDocument doc;
+            XmlNamespaceManager ns = TestFiles.CheckEnvelopedSignature(signed, out doc);
             Assert.Equal(Convert.ToBase64String(SHA1.Create().ComputeHash(cert.RawData)), doc.SelectSingleNode("//xds:CertDigest/xds:DigestValue", ns).InnerText);
 
             SignLib.SignERacun("<Racun/>", out signed, "ffff");

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
+using System.Security.Cryptography.Xml;
+using System.Xml;
 using Xunit;
 
 // The jobs keep their settings in process-wide statics, so the tests run one after another.
@@ -20,6 +22,20 @@ namespace Security.Tests
         public static X509Certificate2 Certificate()
         {
             return new X509Certificate2(P12, Password, X509KeyStorageFlags.Exportable);
+        }
+
+        /// <summary>Asserts that the signature on the root element holds; the prefixes ds and xds (XAdES) are set.</summary>
+        public static XmlNamespaceManager CheckEnvelopedSignature(string signed, out XmlDocument doc)
+        {
+            doc = new XmlDocument { PreserveWhitespace = true };
+            doc.LoadXml(signed);
+            var ns = new XmlNamespaceManager(doc.NameTable);
+            ns.AddNamespace("ds", SignedXml.XmlDsigNamespaceUrl);
+            ns.AddNamespace("xds", "http://uri.etsi.org/01903/v1.1.1#");
+            var signedXml = new SignedXml(doc);
+            signedXml.LoadXml((XmlElement)doc.DocumentElement.SelectSingleNode("ds:Signature", ns));
+            Assert.True(signedXml.CheckSignature());
+            return ns;
         }
 
         static string FindRoot()
