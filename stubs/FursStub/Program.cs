@@ -58,13 +58,13 @@ namespace FursStub
                 return Envelope("<fu:EchoResponse xmlns:fu=\"" + Fu + "\">" + System.Security.SecurityElement.Escape(request.InnerText) + "</fu:EchoResponse>");
             }
             string body = kind == "InvoiceRequest" ? "fu:Invoice" : kind == "BusinessPremiseRequest" ? "fu:BusinessPremise" : null;
-            if (body == null || request.NamespaceURI != Fu || request.SelectSingleNode(body, ns) == null)
+            XmlNode data = body == null || request.NamespaceURI != Fu ? null : request.SelectSingleNode(body, ns);
+            if (data == null)
             {
                 line = kind + " error S001";
                 return Envelope(Error("S001", "Sporočilo ni v skladu s shemo"));
             }
 
-            XmlNode data = request.SelectSingleNode(body, ns);
             string taxNumber = Text(data, "fu:TaxNumber", ns);
             string identifier = kind == "InvoiceRequest"
                 ? "invoice " + Text(data, "fu:InvoiceIdentifier/fu:BusinessPremiseID", ns) + "-" + Text(data, "fu:InvoiceIdentifier/fu:ElectronicDeviceID", ns) + "-" + Text(data, "fu:InvoiceIdentifier/fu:InvoiceNumber", ns) + " zoi " + Text(data, "fu:ProtectedID", ns)
