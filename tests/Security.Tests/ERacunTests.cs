@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Security.Cryptography;
-using System.Security.Cryptography.Xml;
 using System.Xml;
 using ERacunLib;
 using Xunit;

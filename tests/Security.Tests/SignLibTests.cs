@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
-using System.Security.Cryptography.Xml;
 using System.Windows.Forms;
 using System.Xml;
 using SignDll;
@@ -60,7 +59,7 @@ namespace Security.Tests
         public void DavBlagSendReturnsZoiAndEorAndSavesTheAnswer()
         {
             string zoi = null, eor = null;
-            AnsweringMessageBoxes(() => SignLib.DavBlagSend(TaxRegisterTests.Invoice, serial, "", out zoi, out eor));
+            AnsweringMessageBoxes(() => SignLib.DavBlagSend(TestFiles.Invoice, serial, "", out zoi, out eor));
 
             Assert.Equal(TaxRegisterTests.ExpectedZoi(), zoi);
             furs.WaitForLog("zoi " + zoi, "eor " + eor);
@@ -68,8 +67,7 @@ namespace Security.Tests
             answer.Load(export + "DavBlagResult-DocID.xml");
             Assert.Equal(eor, answer.GetElementsByTagName("UniqueInvoiceID", "http://www.fu.gov.si/")[0].InnerText);
 
-            string foreign = TaxRegisterTests.Invoice.Replace("<fu:TaxNumber>12345678</fu:TaxNumber>", "<fu:TaxNumber>87654321</fu:TaxNumber>");
-            AnsweringMessageBoxes(() => SignLib.DavBlagSend(foreign, serial, "data", out zoi, out eor));
+            AnsweringMessageBoxes(() => SignLib.DavBlagSend(TestFiles.ForeignInvoice, serial, "data", out zoi, out eor));
             Assert.Equal("", zoi);
             Assert.NotEqual("", eor);
             Assert.False(Guid.TryParse(eor, out _));
@@ -79,10 +77,9 @@ namespace Security.Tests
         [Fact]
         public void DavBlagSendPlaceSavesTheAnswer()
         {
-            string premise = File.ReadAllText(Path.Combine(TestFiles.Root, "006_SignTest", "XML", "DavBlag", "PROSTOR 1.xml"));
             string premiseid;
             File.Delete(export + "DavBlagResult-Place.xml");
-            SignLib.DavBlagSendPlace(premise, serial, "", out premiseid);
+            SignLib.DavBlagSendPlace(TestFiles.Premise, serial, "", out premiseid);
 
             Assert.Contains("<fu:BusinessPremiseResponse", File.ReadAllText(export + "DavBlagResult-Place.xml"));
             furs.WaitForLog("premise PROSTOR1 accepted");

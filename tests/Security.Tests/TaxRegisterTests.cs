@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
@@ -22,8 +21,6 @@ namespace Security.Tests
             TaxRegister.TestMode(true);
         }
 
-        public static string Invoice = File.ReadAllText(Path.Combine(TestFiles.Root, "006_SignTest", "XML", "DavBlag", "2015-01-00359.xml"));
-
         /// <summary>RSA-SHA256 over the invoice's six ZOI fields with the key from test.p12, then MD5 as hex.</summary>
         public static string ExpectedZoi()
         {
@@ -37,7 +34,7 @@ namespace Security.Tests
         {
             string data, returnCode, returnInfo;
             TaxRegister.UseTls10(false);
-            TaxRegister.DavBlagSend(Invoice, TestFiles.TaxNumber, "", out data, out returnCode, out returnInfo);
+            TaxRegister.DavBlagSend(TestFiles.Invoice, TestFiles.TaxNumber, "", out data, out returnCode, out returnInfo);
 
             Assert.Equal(ExpectedZoi(), data);
             Assert.Equal("", returnInfo);
@@ -49,14 +46,13 @@ namespace Security.Tests
         public void DavBlagSendReturnsRefusalsAndFailuresInReturnInfo()
         {
             string data, returnCode, returnInfo;
-            string foreign = Invoice.Replace("<fu:TaxNumber>12345678</fu:TaxNumber>", "<fu:TaxNumber>87654321</fu:TaxNumber>");
-            TaxRegister.DavBlagSend(foreign, TestFiles.TaxNumber, "data", out data, out returnCode, out returnInfo);
+            TaxRegister.DavBlagSend(TestFiles.ForeignInvoice, TestFiles.TaxNumber, "data", out data, out returnCode, out returnInfo);
             Assert.StartsWith("S005 ", returnInfo);
             Assert.Equal("", data);
             Assert.Equal("", returnCode);
             furs.WaitForLog("tax 87654321", "error S005");
 
-            TaxRegister.DavBlagSend(Invoice, "99999999", "", out data, out returnCode, out returnInfo);
+            TaxRegister.DavBlagSend(TestFiles.Invoice, "99999999", "", out data, out returnCode, out returnInfo);
             Assert.NotEqual("", returnInfo);
             Assert.Equal("", returnCode);
         }
@@ -64,10 +60,9 @@ namespace Security.Tests
         [Fact]
         public void DavBlagSendPlaceRegistersThePremise()
         {
-            string premise = File.ReadAllText(Path.Combine(TestFiles.Root, "006_SignTest", "XML", "DavBlag", "PROSTOR 1.xml"));
             string data, returnInfo;
             TaxRegister.UseTls10(true);
-            TaxRegister.DavBlagSendPlace(premise, TestFiles.TaxNumber, "", out data, out returnInfo);
+            TaxRegister.DavBlagSendPlace(TestFiles.Premise, TestFiles.TaxNumber, "", out data, out returnInfo);
 
             Assert.Equal("", returnInfo);
             Assert.Contains("<fu:BusinessPremiseResponse", data);
