@@ -36,7 +36,14 @@ CNF
 openssl req -x509 -newkey rsa:2048 -nodes -keyout ca.key -out ca.pem -days 3650 \
   -subj "/C=SI/O=state-institutions/CN=Tax CA Test" -config ca.cnf -extensions root_ext 2>/dev/null
 openssl ca -gencrl -config ca.cnf -keyfile ca.key -cert ca.pem 2>/dev/null | openssl crl -outform DER -out ca.crl
-openssl req -newkey rsa:2048 -nodes -keyout test.key -out test.csr \
+# Mono's My store gives no private key for a certificate whose key has a private integer shorter than
+# its full size (d under 256 bytes, p, q, dp, dq or qinv under 128; about 1 key in 25), so the
+# user's key is made anew until each of them has its full length.
+while openssl genrsa -out test.key 2048 2>/dev/null
+  openssl rsa -in test.key -traditional -outform DER 2>/dev/null | openssl asn1parse -inform DER |
+    awk -F: '/INTEGER/ { n++; if (n > 3 && length($NF) / 2 < (n == 4 ? 256 : 128)) short = 1 } END { exit !short }'
+do :; done
+openssl req -new -key test.key -out test.csr \
   -subj "/C=SI/O=Testno podjetje/OU=12345678/CN=Blagajna 1" 2>/dev/null
 openssl x509 -req -in test.csr -CA ca.pem -CAkey ca.key -set_serial 0x0A1B2C3D4E5F -days 3650 \
   -extfile ca.cnf -extensions user_ext -out test.pem 2>/dev/null
