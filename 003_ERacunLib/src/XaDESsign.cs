@@ -37,11 +37,12 @@ namespace ERacunLib
             qualifyingProperties = xmlDoc.CreateElement("xds", "QualifyingProperties", NamespaceURI);
 
             xadesObject = xmlDoc.CreateElement("xds", "SignedProperties", NamespaceURI);
+            xadesObject.SetAttribute("Id", "SignedProperties");
 
             XmlElement signedSignatureProperties = xmlDoc.CreateElement("xds", "SignedSignatureProperties", NamespaceURI);
             XmlElement signingTime = xmlDoc.CreateElement("xds", "SigningTime", NamespaceURI);
 
-            signingTime.InnerText = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            signingTime.InnerText = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
             signedSignatureProperties.AppendChild(signingTime);
 
             XmlElement signingCertificate = xmlDoc.CreateElement("xds", "SigningCertificate", NamespaceURI);
@@ -109,6 +110,11 @@ namespace ERacunLib
             reference.AddTransform(new XmlDsigExcC14NTransform());
 
             sxml.AddReference(reference);
+            // The signed properties are signed too; GetIdElement finds their Id in the added object.
+            Reference signedProperties = new Reference("#SignedProperties");
+            signedProperties.Type = XAdESSignedXml.XadesSignaturePropertiesNamespace;
+            signedProperties.AddTransform(new XmlDsigExcC14NTransform());
+            sxml.AddReference(signedProperties);
 
             sxml.ComputeSignature();
             XmlElement signature = sxml.GetXml();
@@ -139,11 +145,12 @@ namespace ERacunLib
             qualifyingProperties = xmlDoc.CreateElement("xds", "QualifyingProperties", NamespaceURI);
 
             xadesObject = xmlDoc.CreateElement("xds", "SignedProperties", NamespaceURI);
+            xadesObject.SetAttribute("Id", "SignedProperties");
 
             XmlElement signedSignatureProperties = xmlDoc.CreateElement("xds", "SignedSignatureProperties", NamespaceURI);
             XmlElement signingTime = xmlDoc.CreateElement("xds", "SigningTime", NamespaceURI);
 
-            signingTime.InnerText = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            signingTime.InnerText = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
             signedSignatureProperties.AppendChild(signingTime);
 
             XmlElement signingCertificate = xmlDoc.CreateElement("xds", "SigningCertificate", NamespaceURI);
@@ -157,7 +164,7 @@ namespace ERacunLib
             byte[] hash = sha256.ComputeHash(certificate.RawData);
 
             XmlElement digestMethod = xmlDoc.CreateElement("xds", "DigestMethod", NamespaceURI);
-            digestMethod.SetAttribute("Algorithm", SignedXml.XmlDsigRSASHA1Url);
+            digestMethod.SetAttribute("Algorithm", SignedXml.XmlDsigSHA256Url);
 
 
             XmlElement digestValue = xmlDoc.CreateElement("xds", "DigestValue", NamespaceURI);
@@ -196,13 +203,19 @@ namespace ERacunLib
             sxml.KeyInfo = keyInfo;
 
             Reference reference = new Reference();
-            reference.DigestMethod = reference.Type = "";
+            reference.DigestMethod = SignedXml.XmlDsigSHA256Url;
+            reference.Type = "";
             reference.Uri = "";
 
             reference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
             reference.AddTransform(new XmlDsigExcC14NTransform());
             
             sxml.AddReference(reference);
+            // The signed properties are signed too; GetIdElement finds their Id in the added object.
+            Reference signedProperties = new Reference("#SignedProperties");
+            signedProperties.Type = XAdESSignedXml.XadesSignaturePropertiesNamespace;
+            signedProperties.AddTransform(new XmlDsigExcC14NTransform());
+            sxml.AddReference(signedProperties);
 
             sxml.ComputeSignature();
             XmlElement signature = sxml.GetXml();

@@ -16,8 +16,12 @@ namespace Security.Tests
         public void SignERacunAddsAnEnvelopedXadesSignature()
         {
             var cert = TestFiles.Certificate();
-            string signed;
-            ERacun.SignERacun(Invoice, out signed, cert.SerialNumber);
+            string signed, zone = Environment.GetEnvironmentVariable("TZ");
+            // Signed where local time is an hour ahead of UTC: SigningTime must still be UTC.
+            Environment.SetEnvironmentVariable("TZ", "Europe/Ljubljana");
+            TimeZoneInfo.ClearCachedData();
+            try { ERacun.SignERacun(Invoice, out signed, cert.SerialNumber); }
+            finally { Environment.SetEnvironmentVariable("TZ", zone); TimeZoneInfo.ClearCachedData(); }
 
             XmlDocument doc;
             XmlNamespaceManager ns = TestFiles.CheckEnvelopedSignature(signed, out doc);
@@ -27,6 +31,8 @@ namespace Security.Tests
             Assert.Equal(cert.IssuerName.Name, certNode.SelectSingleNode("xds:IssuerSerial/ds:X509IssuerName", ns).InnerText);
             Assert.Equal(cert.SerialNumber, certNode.SelectSingleNode("xds:IssuerSerial/ds:X509SerialNumber", ns).InnerText);
             Assert.Equal("2014-01-00140", doc.SelectSingleNode("/IzdaniRacunEnostavni/Racun/StevilkaRacuna").InnerText);
+            DateTime signingTime = XmlConvert.ToDateTime(doc.SelectSingleNode("//xds:SigningTime", ns).InnerText, XmlDateTimeSerializationMode.Utc);
+            Assert.InRange(DateTime.UtcNow - signingTime, TimeSpan.Zero, TimeSpan.FromMinutes(1));
         }
 
         [Fact]

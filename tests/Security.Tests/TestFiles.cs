@@ -29,7 +29,7 @@ namespace Security.Tests
             return new X509Certificate2(P12, Password, X509KeyStorageFlags.Exportable);
         }
 
-        /// <summary>Asserts that the signature on the root element holds; the prefixes ds and xds (XAdES) are set.</summary>
+        /// <summary>Asserts that the signature on the root element holds and signs the XAdES SignedProperties; the prefixes ds and xds (XAdES) are set.</summary>
         public static XmlNamespaceManager CheckEnvelopedSignature(string signed, out XmlDocument doc)
         {
             doc = new XmlDocument { PreserveWhitespace = true };
@@ -40,6 +40,8 @@ namespace Security.Tests
             var signedXml = new SignedXml(doc);
             signedXml.LoadXml((XmlElement)doc.DocumentElement.SelectSingleNode("ds:Signature", ns));
             Assert.True(signedXml.CheckSignature());
+            string id = ((XmlElement)doc.SelectSingleNode("//xds:SignedProperties", ns)).GetAttribute("Id");
+            Assert.NotNull(doc.SelectSingleNode("//ds:SignedInfo/ds:Reference[@URI='#" + id + "' and @Type='http://uri.etsi.org/01903/v1.1.1#SignedProperties']", ns));
             return ns;
         }
 

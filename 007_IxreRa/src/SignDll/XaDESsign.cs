@@ -31,6 +31,7 @@ namespace SignDll
             qualPropsElement = doc.CreateElement("xds", "QualifyingProperties", uri);
             
             signedPropsElement = doc.CreateElement("xds", "SignedProperties", uri);
+            signedPropsElement.SetAttribute("Id", "SignedProperties");
             XmlElement signedSigPropsElement = doc.CreateElement("xds","SignedSignatureProperties", uri);
             XmlElement signingTimeElement = doc.CreateElement("xds", "SigningTime", uri);
             // The signing time is UTC with millisecond precision and a literal Z suffix. Local
@@ -90,6 +91,11 @@ namespace SignDll
             dataReference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
             dataReference.AddTransform(new XmlDsigExcC14NTransform());
             signedXml.AddReference(dataReference);
+            // The signed properties are signed too; GetIdElement finds their Id in the added object.
+            Reference propertiesReference = new Reference("#SignedProperties");
+            propertiesReference.Type = XAdESSignedXml.XadesSignaturePropertiesNamespace;
+            propertiesReference.AddTransform(new XmlDsigExcC14NTransform());
+            signedXml.AddReference(propertiesReference);
             signedXml.ComputeSignature();
             XmlElement xmlDigitalSignature = signedXml.GetXml();
 
@@ -102,8 +108,8 @@ namespace SignDll
         }
 
         /// <summary>
-        /// This follows the same steps as Sign, except that the certificate digest is SHA-256 and
-        /// the reference digest method is set to an empty string.
+        /// This follows the same steps as Sign, except that the certificate digest and the
+        /// document's reference digest are SHA-256.
         /// </summary>
         public static string SignCustom(string xml, X509Certificate2 certificate, string signaturePos)
         {
@@ -121,6 +127,7 @@ namespace SignDll
             qualPropsElement = doc.CreateElement("xds", "QualifyingProperties", uri);
 
             signedPropsElement = doc.CreateElement("xds", "SignedProperties", uri);
+            signedPropsElement.SetAttribute("Id", "SignedProperties");
             XmlElement signedSigPropsElement = doc.CreateElement("xds", "SignedSignatureProperties", uri);
             XmlElement signingTimeElement = doc.CreateElement("xds", "SigningTime", uri);
             signingTimeElement.InnerText = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
@@ -133,7 +140,7 @@ namespace SignDll
             // SHA-256 gives 32 bytes, which is 44 Base64 characters.
             byte[] digest = sha256.ComputeHash(certificate.RawData);
             XmlElement digestMethodElement = doc.CreateElement("xds", "DigestMethod", uri);
-            digestMethodElement.SetAttribute("Algorithm", "http://www.w3.org/2000/09/xmldsig#rsa-sha1");
+            digestMethodElement.SetAttribute("Algorithm", "http://www.w3.org/2001/04/xmlenc#sha256");
             XmlElement digestValueElement = doc.CreateElement("xds", "DigestValue", uri);
             digestValueElement.InnerText = Convert.ToBase64String(digest);
             certDigestElement.AppendChild(digestMethodElement);
@@ -165,12 +172,17 @@ namespace SignDll
             keyInfo.AddClause(kdata);
             signedXml.KeyInfo = keyInfo;
             Reference dataReference = new Reference();
-            // The assignment is chained, so both DigestMethod and Type receive the empty string.
-            dataReference.DigestMethod = dataReference.Type = "";
+            dataReference.DigestMethod = "http://www.w3.org/2001/04/xmlenc#sha256";
+            dataReference.Type = "";
             dataReference.Uri = "";
             dataReference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
             dataReference.AddTransform(new XmlDsigExcC14NTransform());
             signedXml.AddReference(dataReference);
+            // The signed properties are signed too; GetIdElement finds their Id in the added object.
+            Reference propertiesReference = new Reference("#SignedProperties");
+            propertiesReference.Type = XAdESSignedXml.XadesSignaturePropertiesNamespace;
+            propertiesReference.AddTransform(new XmlDsigExcC14NTransform());
+            signedXml.AddReference(propertiesReference);
             signedXml.ComputeSignature();
             XmlElement xmlDigitalSignature = signedXml.GetXml();
 
