@@ -89,8 +89,8 @@ public class ERacun
     }
 
     /// <summary>
-    /// On failure guid is empty and errors holds only the exception message. An empty serial number
-    /// leaves the channel without a client certificate.
+    /// On failure errors holds only the exception message, and guid is empty unless the invoice was
+    /// already sent. An empty serial number leaves the channel without a client certificate.
     /// </summary>
     public static void PostaSlovenijePosljiUJP([MarshalAs(UnmanagedType.BStr)] string xml, [MarshalAs(UnmanagedType.BStr)] string naziv, [MarshalAs(UnmanagedType.BStr)] out string guid, [MarshalAs(UnmanagedType.BStr)] string serialnumber, [MarshalAs(UnmanagedType.BStr)] out string errors)
     {
@@ -115,14 +115,11 @@ public class ERacun
             erObj.ERacunXml = xml;
             guid = ws.PosljiNaUJP(erObj);
 
-            // If the status query or Close throws after a successful send, the catch still clears
-            // guid, so the identifier of the sent invoice is not returned.
             ws.VrniStatusUJP(guid);
             ws.Close();
         }
         catch (Exception err)
         {
-            guid = "";
             errors = err.Message;
         }
     }
@@ -150,10 +147,8 @@ public class ERacun
             erObj.ERacunXml = xml;
 
             string[] files = filelist.Split(',');
-            // The size assumes exactly one list entry is the invoice XML itself. With no such
-            // entry the last attachment overflows the array and the exception text lands in
-            // errors. With two, the trailing slot stays null.
-            Priloga[] priloge = new Priloga[files.Length - 1];  //izključimo xml
+            // Entries naming the invoice XML itself are skipped; the array is cut to the attachments.
+            Priloga[] priloge = new Priloga[files.Length];
             int i = 0;
             foreach (string file in files)
             {
@@ -168,6 +163,7 @@ public class ERacun
                     i++;
                 }
             }
+            Array.Resize(ref priloge, i);  //izključimo xml
             erObj.Priloge = priloge;
             
             guid = ws.PosljiNaUJP(erObj);
@@ -177,7 +173,6 @@ public class ERacun
         }
         catch (Exception err)
         {
-            guid = "";
             errors = err.Message;
         }
 

@@ -55,11 +55,18 @@ namespace Security.Tests
             ERacun.PostaSlovenijePosljiUJP(Invoice, "2014-01-00140", out guid, serial, out errors);
             Assert.Equal("", guid);
             Assert.NotEqual("", errors);
+            string channelError = errors;
 
             string missing = Path.Combine(TestFiles.Out, "missing.pdf");
             ERacun.PostaSlovenijePosljiZipUJP(Invoice, "eracun.xml," + missing, "2014-01-00140", out guid, serial, out errors);
             Assert.Equal("", guid);
             Assert.Contains(missing, errors);
+
+            // A list without the invoice XML: its one attachment fits, and the send fails as above.
+            string pdf = Path.Combine(TestFiles.Out, "priloga.pdf");
+            File.WriteAllText(pdf, "%PDF-1.4");
+            ERacun.PostaSlovenijePosljiZipUJP(Invoice, pdf, "2014-01-00140", out guid, serial, out errors);
+            Assert.Equal(channelError, errors);
         }
 
         [Fact]

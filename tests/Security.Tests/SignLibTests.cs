@@ -95,6 +95,12 @@ namespace Security.Tests
             SignLib.PostaSlovenijePosljiUJP("<Racun/>", "2014-01-00140", out guid, serial);
             Assert.NotEqual("", guid);
             Assert.False(Guid.TryParse(guid, out _));
+
+            // A list without the invoice XML: its one attachment fits, and the send fails as above.
+            string pdf = Path.Combine(TestFiles.Out, "priloga.pdf"), zipGuid;
+            File.WriteAllText(pdf, "%PDF-1.4");
+            SignLib.PostaSlovenijePosljiZipUJP("<Racun/>", pdf, "2014-01-00140", out zipGuid, serial);
+            Assert.Equal(guid, zipGuid);
         }
     }
 }

@@ -151,8 +151,8 @@ namespace SignDll
             }
             catch (Exception ex)
             {
-                // On failure guid holds the exception message, not a guid.
-                guid = ex.Message;
+                // On failure guid holds the exception message, unless the invoice was already sent.
+                if (string.IsNullOrEmpty(guid)) guid = ex.Message;
             }
 
         }
@@ -178,10 +178,9 @@ namespace SignDll
                 // No trimming, so spaces around commas stay part of the paths.
                 string[] files = filelist.Split(','); 
                       
-                // One slot fewer than files, because exactly one entry is expected to be the
-                // invoice XML skipped below. With none, the last attachment overruns the array and
-                // guid gets the exception message.
-                Priloga[] prilogs = new Priloga[files.Length - 1];
+                // Entries naming the invoice XML are skipped below; the array is then cut to the
+                // attachments.
+                Priloga[] prilogs = new Priloga[files.Length];
 
                 int con = 0;
                 foreach (string f in files)
@@ -199,6 +198,7 @@ namespace SignDll
                         con++;
                     }
                 }                
+                Array.Resize(ref prilogs, con);
 
                 racun.Priloge = prilogs;
 
@@ -209,7 +209,7 @@ namespace SignDll
             }
             catch (Exception ex)
             {
-                guid = ex.Message;
+                if (string.IsNullOrEmpty(guid)) guid = ex.Message;
             }
 
         }
