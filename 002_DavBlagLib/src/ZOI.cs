@@ -56,11 +56,10 @@ namespace DavBlagLib
                 string hash = GetMd5Hash(md5, signed_data);
                 return hash;
             }
-            catch (Exception excSign)
+            catch (Exception)
             {
-                // On failure the exception text is returned in place of a hash, so callers cannot
-                // tell it apart by type.
-                return excSign.Message;
+                // A failure reaches the caller as the exception, never in place of a hash.
+                throw;
             }
 
         }

@@ -13,8 +13,8 @@ namespace BlagajneSample
     {
         /// <summary>
         /// Joins args[0] to args[5] in order with no separator, so args needs at least six entries
-        /// and any extra are ignored. Any failure inside the try returns the exception message in
-        /// place of the hash.
+        /// and any extra are ignored. Any failure inside the try is written to the console and
+        /// thrown on to the caller.
         /// </summary>
         public static string Izracunaj(string[] args, X509Certificate2 certifikat)
         {
@@ -55,7 +55,7 @@ namespace BlagajneSample
             {
                 Console.WriteLine(ex.Message);
 
-                return ex.Message;
+                throw;
             }
         }
 
