@@ -63,9 +63,7 @@ namespace Security.Tests
             Assert.Contains(missing, errors);
 
             // A list without the invoice XML: its one attachment fits, and the send fails as above.
-            string pdf = Path.Combine(TestFiles.Out, "priloga.pdf");
-            File.WriteAllText(pdf, "%PDF-1.4");
-            ERacun.PostaSlovenijePosljiZipUJP(Invoice, pdf, "2014-01-00140", out guid, serial, out errors);
+            ERacun.PostaSlovenijePosljiZipUJP(Invoice, TestFiles.Pdf, "2014-01-00140", out guid, serial, out errors);
             Assert.Equal(channelError, errors);
         }
 

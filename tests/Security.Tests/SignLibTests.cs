@@ -97,9 +97,8 @@ namespace Security.Tests
             Assert.False(Guid.TryParse(guid, out _));
 
             // A list without the invoice XML: its one attachment fits, and the send fails as above.
-            string pdf = Path.Combine(TestFiles.Out, "priloga.pdf"), zipGuid;
-            File.WriteAllText(pdf, "%PDF-1.4");
-            SignLib.PostaSlovenijePosljiZipUJP("<Racun/>", pdf, "2014-01-00140", out zipGuid, serial);
+            string zipGuid;
+            SignLib.PostaSlovenijePosljiZipUJP("<Racun/>", TestFiles.Pdf, "2014-01-00140", out zipGuid, serial);
             Assert.Equal(guid, zipGuid);
         }
     }

@@ -23,6 +23,8 @@ namespace Security.Tests
         /// <summary>The invoice with a tax number that is not the certificate's.</summary>
         public static readonly string ForeignInvoice = Invoice.Replace("<fu:TaxNumber>12345678</fu:TaxNumber>", "<fu:TaxNumber>87654321</fu:TaxNumber>");
         public static readonly string Premise = File.ReadAllText(Path.Combine(Root, "006_SignTest", "XML", "DavBlag", "PROSTOR 1.xml"));
+        /// <summary>SignTest's PDF attachment of its eRačun.</summary>
+        public static readonly string Pdf = Path.Combine(Root, "006_SignTest", "XML", "eRacun", "2014-01-00140.pdf");
 
         public static X509Certificate2 Certificate()
         {
