@@ -19,12 +19,12 @@ namespace Security.Tests
         public const string Password = "test1234";
         public const string TaxNumber = "12345678";
 
-        public static readonly string Invoice = File.ReadAllText(Path.Combine(Root, "006_SignTest", "XML", "DavBlag", "2015-01-00359.xml"));
+        public static readonly string Invoice = File.ReadAllText(Path.Combine(Root, "SignTest", "XML", "DavBlag", "2015-01-00359.xml"));
         /// <summary>The invoice with a tax number that is not the certificate's.</summary>
         public static readonly string ForeignInvoice = Invoice.Replace("<fu:TaxNumber>12345678</fu:TaxNumber>", "<fu:TaxNumber>87654321</fu:TaxNumber>");
-        public static readonly string Premise = File.ReadAllText(Path.Combine(Root, "006_SignTest", "XML", "DavBlag", "PROSTOR 1.xml"));
+        public static readonly string Premise = File.ReadAllText(Path.Combine(Root, "SignTest", "XML", "DavBlag", "PROSTOR 1.xml"));
         /// <summary>SignTest's PDF attachment of its eRačun.</summary>
-        public static readonly string Pdf = Path.Combine(Root, "006_SignTest", "XML", "eRacun", "2014-01-00140.pdf");
+        public static readonly string Pdf = Path.Combine(Root, "SignTest", "XML", "eRacun", "2014-01-00140.pdf");
 
         public static X509Certificate2 Certificate()
         {
