@@ -19,23 +19,13 @@ namespace BlagajneSample
         public static string Izracunaj(string[] args, X509Certificate2 certifikat)
         {
 
-            string _args0 = args[0];
-            string _args1 = args[1];
-            _args0 += _args1;
-            string _args2 = args[2];
-            _args0 += _args2;
-            string _args3 = args[3];
-            _args0 += _args3;
-            string _args4 = args[4];
-            _args0 += _args4;
-            string _args5 = args[5];
-            _args0 += _args5;
+            string podatki = args[0] + args[1] + args[2] + args[3] + args[4] + args[5];
 
             try
             {
                 // ASCII turns every non-ASCII character into '?' before signing, so such input
                 // yields the same bytes as its '?' form.
-                byte[] sourceBytes = Encoding.ASCII.GetBytes(_args0);
+                byte[] sourceBytes = Encoding.ASCII.GetBytes(podatki);
 
                 RSACryptoServiceProvider rsaCSP = (RSACryptoServiceProvider)certifikat.PrivateKey;
                 // Opens a second provider over the same key container as the certificate's key.
@@ -47,9 +37,7 @@ namespace BlagajneSample
                 });
                 byte[] signature = thePrivateKey.SignData(sourceBytes, CryptoConfig.MapNameToOID("SHA256"));
                 // The result is the MD5 of the SHA-256 RSA signature bytes, not of the input text.
-                string signedString = GetMd5Hash(System.Security.Cryptography.MD5.Create(), signature);
-
-                return signedString;
+                return GetMd5Hash(MD5.Create(), signature);
             }
             catch (Exception ex)
             {

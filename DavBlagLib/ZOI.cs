@@ -53,8 +53,7 @@ namespace DavBlagLib
                 MD5 md5 = MD5.Create();
 
                 // Compute the hash of the signed data.
-                string hash = GetMd5Hash(md5, signed_data);
-                return hash;
+                return GetMd5Hash(md5, signed_data);
             }
             catch (Exception)
             {

@@ -101,8 +101,7 @@ public class ERacun
             cer = CertLib.Certificates.GetCertificate(serialnumber);
         }
         
-        ServiceClient ws = null;
-        ws = CreateWSInstancePS(_isTest);
+        ServiceClient ws = CreateWSInstancePS(_isTest);
 
         guid = "";
         errors = "";
@@ -133,8 +132,7 @@ public class ERacun
             cer = CertLib.Certificates.GetCertificate(serialnumber);
         }
 
-        ServiceClient ws = null;
-        ws = CreateWSInstancePS(_isTest);
+        ServiceClient ws = CreateWSInstancePS(_isTest);
 
         guid = "";
         errors = "";

@@ -121,7 +121,7 @@ namespace ERacunLib
             // The signature becomes the last child of the root element.
             xmlDoc.DocumentElement.AppendChild(xmlDoc.ImportNode(signature, true));
 
-            bool v = sxml.CheckSignature();
+            sxml.CheckSignature();
             
             return xmlDoc.OuterXml;
         }
@@ -221,7 +221,7 @@ namespace ERacunLib
             XmlElement signature = sxml.GetXml();
             xmlDoc.DocumentElement.AppendChild(xmlDoc.ImportNode(signature, true));
 
-            bool v = sxml.CheckSignature();
+            sxml.CheckSignature();
 
             return xmlDoc.OuterXml;
         }

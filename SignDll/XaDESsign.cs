@@ -100,7 +100,7 @@ namespace SignDll
             XmlElement xmlDigitalSignature = signedXml.GetXml();
 
             // append our signature 
-            doc.DocumentElement.AppendChild(doc.ImportNode((XmlNode)xmlDigitalSignature, true));
+            doc.DocumentElement.AppendChild(doc.ImportNode(xmlDigitalSignature, true));
 
             // check signature
             signedXml.CheckSignature();
@@ -187,7 +187,7 @@ namespace SignDll
             XmlElement xmlDigitalSignature = signedXml.GetXml();
 
             // append our signature 
-            doc.DocumentElement.AppendChild(doc.ImportNode((XmlNode)xmlDigitalSignature, true));
+            doc.DocumentElement.AppendChild(doc.ImportNode(xmlDigitalSignature, true));
 
             // check signature
             signedXml.CheckSignature();
