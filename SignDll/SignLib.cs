@@ -131,23 +131,23 @@ namespace SignDll
                 cert = CertStore.LoadCert(serialnumber);
             }
 
-            ServiceClient _client = CreateWSInstancePS(_isTest);
+            ServiceClient client = CreateWSInstancePS(_isTest);
 
             guid = "";
             try
             {
-                _client.ClientCredentials.ClientCertificate.Certificate = cert;
+                client.ClientCredentials.ClientCertificate.Certificate = cert;
 
                 ERacunObj racun = new ERacunObj();
                 racun.ERacunXmlNaziv = naziv;
                 racun.ERacunXml = xml;
                 
 
-                guid = _client.PosljiNaUJP(racun);
+                guid = client.PosljiNaUJP(racun);
                 // The returned status is discarded. Only the guid reaches the caller.
-                _client.VrniStatusUJP(guid);
+                client.VrniStatusUJP(guid);
 
-                _client.Close();
+                client.Close();
             }
             catch (Exception ex)
             {
@@ -165,12 +165,12 @@ namespace SignDll
                 cert = CertStore.LoadCert(serialnumber);
             }
 
-            ServiceClient _client = CreateWSInstancePS(_isTest);
+            ServiceClient client = CreateWSInstancePS(_isTest);
 
             guid = "";
             try
             {
-                _client.ClientCredentials.ClientCertificate.Certificate = cert;
+                client.ClientCredentials.ClientCertificate.Certificate = cert;
 
                 ERacunObj racun = new ERacunObj();
                 racun.ERacunXmlNaziv = naziv;
@@ -180,32 +180,32 @@ namespace SignDll
                       
                 // Entries naming the invoice XML are skipped below; the array is then cut to the
                 // attachments.
-                Priloga[] prilogs = new Priloga[files.Length];
+                Priloga[] priloge = new Priloga[files.Length];
 
-                int con = 0;
+                int count = 0;
                 foreach (string f in files)
                 {
                     if (Path.GetFileName(f) != naziv + ".eracun.xml" && Path.GetFileName(f) != "eracun.xml")
                     {
-                        Priloga prip = new Priloga();
-                        prip.Naziv = Path.GetFileName(f);
+                        Priloga priloga = new Priloga();
+                        priloga.Naziv = Path.GetFileName(f);
                         // The extension without its dot, e.g. "pdf", which also makes Opis
                         // "Priloga pdf".
-                        prip.Tip = Path.GetExtension(f).Replace(".", "");
-                        prip.Opis = "Priloga " + prip.Tip;
-                        prip.Vsebina = File.ReadAllBytes(f);
-                        prilogs[con] = prip;
-                        con++;
+                        priloga.Tip = Path.GetExtension(f).Replace(".", "");
+                        priloga.Opis = "Priloga " + priloga.Tip;
+                        priloga.Vsebina = File.ReadAllBytes(f);
+                        priloge[count] = priloga;
+                        count++;
                     }
                 }                
-                Array.Resize(ref prilogs, con);
+                Array.Resize(ref priloge, count);
 
-                racun.Priloge = prilogs;
+                racun.Priloge = priloge;
 
-                guid = _client.PosljiNaUJP(racun);
-                _client.VrniStatusUJP(guid);
+                guid = client.PosljiNaUJP(racun);
+                client.VrniStatusUJP(guid);
 
-                _client.Close();
+                client.Close();
             }
             catch (Exception ex)
             {
@@ -218,13 +218,13 @@ namespace SignDll
         {
             // Default constructor, so the endpoint and binding come from configuration, not from
             // _isTest. Returns null on any error.
-            ServiceClient _client = new ServiceClient();
+            ServiceClient client = new ServiceClient();
 
             StatusUjp status;
             try
             {
-                status = _client.VrniStatusUJP(guid);
-                _client.Close();
+                status = client.VrniStatusUJP(guid);
+                client.Close();
             }
             catch (Exception)
             {
@@ -252,15 +252,12 @@ namespace SignDll
                     signuri = "data";
                 }
 
-                XMLData nxmldata = null;
-                SOAP nsoapdata = null;          
-
-                nxmldata = new XMLData(Sporocilo.Racun, xml, signuri, zar, cert);
+                XMLData nxmldata = new XMLData(Sporocilo.Racun, xml, signuri, zar, cert);
                 nxmldata.IzvediPodpis(null);
 
                 MessageBox.Show("Podpisano");
                 zoi = nxmldata.zoi;
-                nsoapdata = new SOAP(Sporocilo.Racun, nxmldata.xmlSignedDoc);
+                SOAP nsoapdata = new SOAP(Sporocilo.Racun, nxmldata.xmlSignedDoc);
                 nsoapdata.Execute(null, _isTest);
                 MessageBox.Show("Poslano, odgovor: " + nsoapdata.soapResult);
 
@@ -292,10 +289,7 @@ namespace SignDll
                 signuri = "data";
             }
 
-            XMLData nxmldata = null;
-        
-
-            nxmldata = new XMLData(Sporocilo.PP, xml, signuri, zar, cert);
+            XMLData nxmldata = new XMLData(Sporocilo.PP, xml, signuri, zar, cert);
             nxmldata.IzvediPodpis(null);
 
             SOAP nsoapdata = new SOAP(Sporocilo.PP, nxmldata.xmlSignedDoc);

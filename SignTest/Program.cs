@@ -29,10 +29,10 @@ namespace SignTest
             {
                 string pkcsFilePath = "C:\\Users\\testuser\\Google Drive\\Temp\\certificate.p12";
                 string pkcsPassword = "PKCS_PASSWORD";
-                string pkcsBase64 = null;
-                // pkcsBase64 is an out parameter; the next line swaps a null for an empty string.
-                Certificates.AddCertificate(pkcsFilePath, pkcsPassword, out pkcsBase64);
-                pkcsBase64 = ((pkcsBase64 == null) ? "" : pkcsBase64);
+                string serialNumber = null;
+                // serialNumber is an out parameter; the next line swaps a null for an empty string.
+                Certificates.AddCertificate(pkcsFilePath, pkcsPassword, out serialNumber);
+                serialNumber = ((serialNumber == null) ? "" : serialNumber);
             }
 
             // Test za slanje eRačuna v eSledenje
