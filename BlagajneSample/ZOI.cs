@@ -29,11 +29,11 @@ namespace BlagajneSample
 
                 RSACryptoServiceProvider rsaCSP = (RSACryptoServiceProvider)certifikat.PrivateKey;
                 // Opens a second provider over the same key container as the certificate's key.
-                // KeyNumber maps Exchange to 1 and any other value to 2.
+                // KeyNumber keeps Exchange and maps any other value to Signature.
                 RSACryptoServiceProvider thePrivateKey = new RSACryptoServiceProvider(new CspParameters
                 {
                     KeyContainerName = rsaCSP.CspKeyContainerInfo.KeyContainerName,
-                    KeyNumber = rsaCSP.CspKeyContainerInfo.KeyNumber == KeyNumber.Exchange ? 1 : 2
+                    KeyNumber = rsaCSP.CspKeyContainerInfo.KeyNumber == KeyNumber.Exchange ? (int)KeyNumber.Exchange : (int)KeyNumber.Signature
                 });
                 byte[] signature = thePrivateKey.SignData(sourceBytes, CryptoConfig.MapNameToOID("SHA256"));
                 // The result is the MD5 of the SHA-256 RSA signature bytes, not of the input text.

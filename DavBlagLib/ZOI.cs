@@ -38,10 +38,9 @@ namespace DavBlagLib
                 var cspParams = new CspParameters();
                 //get private key number and container from certificate
                 cspParams.KeyContainerName = privateKeyProvider.CspKeyContainerInfo.KeyContainerName;
-                // Maps the key usage to the CSP key number: Exchange is 1, otherwise 2
-                // (Signature).
+                // Maps the key usage to the CSP key number: Exchange stays, anything else is Signature.
                 cspParams.KeyNumber = (privateKeyProvider.CspKeyContainerInfo.KeyNumber == KeyNumber.Exchange) ?
-                                            1 : 2;
+                                            (int)KeyNumber.Exchange : (int)KeyNumber.Signature;
                 // Create a new instance of RSACryptoServiceProvider using the CspParameters; a key
                 // with no named container (as on Mono) is used through the certificate's provider.
                 var rsa = string.IsNullOrEmpty(cspParams.KeyContainerName) ? privateKeyProvider : new RSACryptoServiceProvider(cspParams);
